@@ -33,10 +33,4 @@ namespace DefaultNamespace
 		}
 		private ArrayList mControls = new ArrayList();
 	}
-
-	public class FindResult
-	{
-		public object node;
-		public object item;
-	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Xml;
 using System.Windows.Forms;
+using oP;
 
 namespace DefaultNamespace
 {
@@ -44,7 +45,7 @@ namespace DefaultNamespace
             writer.WriteEndElement();
         }
 
-        protected override void Encrypt()
+        public override void Encrypt()
         {
             // With no password mEncryptedValue keeps its old value, which Save then writes.
             if (StringUtils.IsEmptyString(mPassword))

@@ -1,4 +1,5 @@
 using System.Xml;
+using oP;
 
 namespace DefaultNamespace
 {

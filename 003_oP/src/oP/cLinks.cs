@@ -8,7 +8,6 @@ namespace oP
 {
     using System.Text;
     using System.IO;
-    using Encription;
     /// <summary>
     /// A named group of links; when a password hash is set, its links are stored as one encrypted
     /// string instead of child elements.
@@ -134,8 +133,7 @@ namespace oP
         }
         public override void Find(string search_string, ref ArrayList results)
         {
-            // The group name is matched without regard to case, but the link text below is matched
-            // case-sensitively.
+            // The group name and the link text below are matched without regard to case.
             if (mName.ToUpper().IndexOf(search_string.ToUpper()) != -1)
             {
                 FindResult fr = new FindResult();
@@ -151,7 +149,7 @@ namespace oP
                 // search string can match across the end of one field and the start of the next.
                 buf.Length=0;
                 buf.AppendFormat("{0} {1} {2}",l.mTitle,l.mURL,l.mComments);
-                if (buf.ToString().IndexOf(search_string) != -1)
+                if (buf.ToString().ToUpper().IndexOf(search_string.ToUpper()) != -1)
                 {
                     FindResult fr = new FindResult();
                     fr.node = this;

@@ -5,7 +5,7 @@ using System.Xml;
 using System.Collections;
 using System.Windows.Forms;
 
-namespace DefaultNamespace
+namespace oP
 {
     public class cPasswords : cNode
     {
@@ -62,7 +62,7 @@ namespace DefaultNamespace
             writer.WriteEndElement();
         }
 
-        protected override void Encrypt()
+        public override void Encrypt()
         {
             // With no password the message is shown and mEncryptedValue keeps its old value, which
             // Save then writes.

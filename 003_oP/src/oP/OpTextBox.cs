@@ -1,0 +1,9 @@
+namespace oP
+{
+	/// <summary>
+	/// The program's note editor.
+	/// </summary>
+	public class OpTextBox : RichTextBoxExtended.RichTextBoxExtended
+	{
+	}
+}
