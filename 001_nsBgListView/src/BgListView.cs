@@ -66,6 +66,7 @@ namespace nsBgListView
                 Message msg1 = Message.Create(this.Handle, (int)Messages.LVM_SETBKIMAGEW, IntPtr.Zero, ptrBG);
                 DefWndProc(ref msg1);
                 Marshal.FreeHGlobal(ptrBG);
+                Marshal.FreeHGlobal(lv.pszImage);
             }
         }
 

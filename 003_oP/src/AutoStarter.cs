@@ -12,9 +12,10 @@ public static class AutoStarter
 	public static void SetAutoStart() 
 	{
 		RegistryKey key = Registry.CurrentUser.CreateSubKey(RUN_LOCATION);
-		// The " -minimized" switch is appended after the path, so the stored value is the
-		// executable location followed by arguments.
-		key.SetValue(VALUE_NAME, Assembly.GetExecutingAssembly().Location + " -minimized");
+		// The path is quoted, so a folder with spaces can't be split into another program, and the
+		// " -minimized" switch follows it.
+		key.SetValue(VALUE_NAME, "\"" + Assembly.GetExecutingAssembly().Location + "\" -minimized");
+		key.Close();
 	}
 
 	public static bool IsAutoStartEnabled 
@@ -25,11 +26,12 @@ public static class AutoStarter
 			if (key==null) 
 				return false;
 			string value = (string)key.GetValue(VALUE_NAME);
+			key.Close();
 			if (value==null) 
 				return false;
 			// StartsWith rather than equality, because the stored value carries the " -minimized"
-			// suffix after the path.
-			return value.StartsWith(Assembly.GetExecutingAssembly().Location);
+			// suffix after the quoted path.
+			return value.StartsWith("\"" + Assembly.GetExecutingAssembly().Location + "\"");
 		}	
 	}
 
@@ -45,5 +47,6 @@ public static class AutoStarter
 		catch 
 		{
 		}
+		key.Close();
 	}
 }

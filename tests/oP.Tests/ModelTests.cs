@@ -164,6 +164,9 @@ namespace oP.Tests
 		public void AutoStartIsSetQueriedAndUnset()
 		{
 			AutoStarter.SetAutoStart();
+			// The path is quoted, so a folder with spaces can't be split into another program.
+			using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run"))
+				Assert.Equal("\"" + typeof(AutoStarter).Assembly.Location + "\" -minimized", key.GetValue("OpenPim"));
 			Assert.True(AutoStarter.IsAutoStartEnabled);
 			AutoStarter.UnSetAutoStart();
 			Assert.False(AutoStarter.IsAutoStartEnabled);

@@ -9,7 +9,7 @@ namespace DefaultNamespace
     public class cNote : cNode
     {
         public string       mText;
-        private RichTextBox richTextBox = new RichTextBox();
+        private static RichTextBox richTextBox = new RichTextBox();
 
         public cNote(string name, string password, int id)
         {

@@ -23,9 +23,10 @@ namespace oP
 
 		#region Methods		
 		/// <summary>
-		/// One shared control is reused for every search to avoid creating a new control each call.
+		/// One control, shared by all notes, is reused for every search to avoid creating a new control
+		/// each call.
 		/// </summary>
-		RichTextBox richTextBox = new RichTextBox ();
+		static RichTextBox richTextBox = new RichTextBox ();
 
 		public cNote(string name, string password, int id)
 		{
