@@ -263,9 +263,8 @@ namespace oP
 			{
 				if (ev.DoesHappenOn(DateTime.Now.Date))
 				{
-					DateTime t = DateTime.Now;
 					// Only the event's hour and minute are used; seconds are dropped.
-					DateTime event_time = t.Date;
+					DateTime event_time = DateTime.Now.Date;
 					event_time = event_time.AddHours (ev.Time.Hour);
 					event_time = event_time.AddMinutes (ev.Time.Minute);
 					// An event is due when its time falls within the last interval milliseconds.
