@@ -63,8 +63,8 @@ namespace nsBgListView
                 Marshal.StructureToPtr(lv, ptrBG, false);
                 // Needs the window handle, so reading Handle creates the control if it has no
                 // handle yet.
-                Message msg1 = Message.Create(this.Handle, (int)Messages.LVM_SETBKIMAGEW, IntPtr.Zero, ptrBG);
-                DefWndProc(ref msg1);
+                Message msg = Message.Create(this.Handle, (int)Messages.LVM_SETBKIMAGEW, IntPtr.Zero, ptrBG);
+                DefWndProc(ref msg);
                 Marshal.FreeHGlobal(ptrBG);
                 Marshal.FreeHGlobal(lv.pszImage);
             }
